@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public enum ZoneType
+{
+    Left,
+    Right
+}
+
+[Serializable]
+public class ZoneInfo
+{
+    public ZoneType ZonePosition;
+}
+
+public static class ZoneVault
+{
+    private static readonly Dictionary<Collider2D, ZoneInfo> _entry = new();
+
+    public static void RegisterZone(Collider2D collider, ZoneInfo zoneInfo)
+    {
+        if (_entry.ContainsKey(collider))
+        {
+            return;
+        }
+
+        _entry.Add(collider, zoneInfo);
+    }
+
+    public static void GetZone(Collider2D collider, Action<ZoneInfo> result)
+    {
+        if (!_entry.ContainsKey(collider))
+        {
+            return;
+        }
+
+        result(_entry[collider]);
+    }
+}
