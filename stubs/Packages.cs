@@ -1,0 +1,50 @@
+// Stand-in for Unity's packages UnityEvent, uGUI's Image, TextMeshPro's TMP_Text and Cinemachine's virtual camera: only what the scripts and the start call.
+using System;
+using UnityEngine;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public class UnityEvent
+    {
+        private event UnityAction _calls;
+
+        public void AddListener(UnityAction call) => _calls += call;
+
+        public void Invoke() => _calls?.Invoke();
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Image : Component
+    {
+        public Color color { get; set; }
+    }
+}
+
+namespace TMPro
+{
+    public class TMP_Text : Component
+    {
+        private string _text;
+
+        public string text
+        {
+            get => _text;
+            set
+            {
+                _text = value;
+                Console.WriteLine($"{gameObject.name}: {value}");
+            }
+        }
+    }
+}
+
+namespace Cinemachine
+{
+    public class CinemachineVirtualCamera : MonoBehaviour
+    {
+    }
+}
