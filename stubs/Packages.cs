@@ -28,16 +28,9 @@ namespace TMPro
 {
     public class TMP_Text : Component
     {
-        private string _text;
-
         public string text
         {
-            get => _text;
-            set
-            {
-                _text = value;
-                Console.WriteLine($"{gameObject.name}: {value}");
-            }
+            set => Console.WriteLine($"{gameObject.name}: {value}");
         }
     }
 }
