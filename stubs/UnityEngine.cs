@@ -132,9 +132,8 @@ public class MonoBehaviour : Behaviour
 public class Transform : Component
 {
     public Vector3 position { get; set; }
-    public Quaternion rotation { get; set; }
 
-    public void SetPositionAndRotation(Vector3 position, Quaternion rotation) => (this.position, this.rotation) = (position, rotation);
+    public void SetPositionAndRotation(Vector3 position, Quaternion rotation) => this.position = position;
 }
 
 public class Rigidbody2D : Component
