@@ -124,12 +124,13 @@ public class GameTests
         loser(10);
         winner(11);
         Assert.DoesNotContain("Winner", _screen.ToString());
-        winner(12);
+        _scene.Ball.transform.position = new Vector3(playerWins ? 9.6f : -9.6f, 0f);
+        Engine.Run(0.1f);
 
         Assert.Contains($"Winner: {message}\nThe match has ended\nAudio plays {clip}\n", _screen.ToString());
         Assert.Equal(playerWins ? _scene.WinnerColor : _scene.LoseColor, _scene.WinnerPanel.color);
         Engine.Axes["Vertical"] = 1f;
-        Engine.Run(0.5f);
+        Engine.Run(3.5f);
         Assert.Equal((Vector3.zero, 0f), (_scene.Ball.transform.position, _scene.Player.transform.position.y));
         game.PlayGame();
         Assert.Equal((0, 0), (game.PlayerScore, game.BotScore));

@@ -111,7 +111,10 @@ public class Ball : MonoBehaviour
 
         FreezeBall();
         await Task.Delay(3000);
-        ChangeVelocity(Vector2.left);
+        if (_enabled)
+        {
+            ChangeVelocity(Vector2.left);
+        }
 
         _trailRenderer.enabled = true;
     }
