@@ -20,7 +20,7 @@ public class Ball : MonoBehaviour
     private CameraShakeController _cameraShake;
     private const string _leftPaddleTag = "LeftPaddle";
     private const string _rightPaddleTag = "RightPaddle";
-    private const string _deadZone = "DeadZone";
+    private const string _deadZoneTag = "DeadZone";
     private bool _enabled;
 
     private void Start()
@@ -49,7 +49,7 @@ public class Ball : MonoBehaviour
         {
             PaddleCollision(Vector2.left);
         }
-        else if (collision.collider.CompareTag(_deadZone))
+        else if (collision.collider.CompareTag(_deadZoneTag))
         {
             CheckScore(collision.collider);
             ResetPosition();
@@ -94,10 +94,10 @@ public class Ball : MonoBehaviour
     private void CheckScore(Collider2D collider)
     {
         // Zone verification
-        ZoneVault.GetZone(collider, (ZoneInfo r) =>
+        ZoneVault.GetZone(collider, (ZoneInfo zoneInfo) =>
         {
             // Position verification
-            switch (r.ZonePosition)
+            switch (zoneInfo.ZonePosition)
             {
                 case ZoneType.Left: Exposed<GameManager>.main.BotScore++; break;
                 case ZoneType.Right: Exposed<GameManager>.main.PlayerScore++; break;
