@@ -16,25 +16,25 @@ public class ZoneInfo
 
 public static class ZoneVault
 {
-    private static readonly Dictionary<Collider2D, ZoneInfo> _entry = new();
+    private static readonly Dictionary<Collider2D, ZoneInfo> _zones = new();
 
     public static void RegisterZone(Collider2D collider, ZoneInfo zoneInfo)
     {
-        if (_entry.ContainsKey(collider))
+        if (_zones.ContainsKey(collider))
         {
             return;
         }
 
-        _entry.Add(collider, zoneInfo);
+        _zones.Add(collider, zoneInfo);
     }
 
     public static void GetZone(Collider2D collider, Action<ZoneInfo> result)
     {
-        if (!_entry.ContainsKey(collider))
+        if (!_zones.ContainsKey(collider))
         {
             return;
         }
 
-        result(_entry[collider]);
+        result(_zones[collider]);
     }
 }
